@@ -1,0 +1,7 @@
+public class PopupConnecting : UIPopup
+{
+    public void Open () 
+	{
+       AnimateIn();
+	}    
+}

@@ -1,0 +1,8 @@
+public class PopupCredits : UIPopup 
+{    
+
+    public void Open()
+    {
+        AnimateIn();
+    }    
+}

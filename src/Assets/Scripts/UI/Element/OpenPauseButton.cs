@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class OpenPauseButton : Button {
+    public override void OnPointerClick(PointerEventData eventData) {
+        PopupController.instance.GetPopup<PopupPause>().Open();
+    }
+}
