@@ -27,7 +27,7 @@ public class SceneHelper : MonoBehaviour {
         return null;
     }
 
-    public AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode) {
+    public AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode = LoadSceneMode.Single) {
         var index = GetSceneID(name);
         return LoadSceneAsync(index, mode);
     }

@@ -47,6 +47,7 @@ public class PopupController : MonoSingleton<PopupController>
     {
         for(int i = 0; i < m_popups.Length; i++)
         {
+            if (m_popups[i].gameObject.activeSelf && m_popups[i].Canvas.interactable) m_popups[i].Close();
         }
     }
 

@@ -385,6 +385,8 @@ public class GameData : AbstractDataStorer
     /// <param name="stat"></param>
     public static void AddStatPoint(Stat stat)
     {
+        SafeInt val = StatLevel(stat);
+        SafeInt price = StatPrice(val.Value);
         switch (stat)
         {
             case Stat.Strength:
@@ -400,9 +402,6 @@ public class GameData : AbstractDataStorer
                 Instance.m_playerData.specialSecured++;
                 break;
         }
-
-        SafeInt val = StatLevel(stat);
-        SafeInt price = StatPrice(val.Value);
 
         Cash -= price;
 

@@ -1,4 +1,3 @@
-using Assets.code.game;
 using UnityEngine;
 
 public static class ClubExtensions

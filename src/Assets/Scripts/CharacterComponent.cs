@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CharacterComponent : MonoBehaviour {
+
+    public Character character;
+}
