@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -129,8 +130,14 @@ public static class Host
     static List<GameObject> Objects()
     {
         List<GameObject> list = new List<GameObject>();
-        foreach (GameObject root in Engine.GetRootObjects()) Walk(root.transform, list);
+        foreach (GameObject root in Engine.GetRootObjects().OrderBy(Order)) Walk(root.transform, list);
         return list;
+    }
+
+    static int Order(GameObject root)
+    {
+        Canvas canvas = root.GetComponent<Canvas>();
+        return canvas == null ? 0 : canvas.sortingOrder;
     }
 
     static void Walk(Transform t, List<GameObject> list)

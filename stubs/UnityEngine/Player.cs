@@ -255,6 +255,7 @@ namespace UnityEngine
     {
         [SerializeField] float m_ScaleFactor = 1f;
         public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = value; } }
+        public int sortingOrder;
     }
 
     public sealed class WWWForm

@@ -45,6 +45,7 @@ public class AlwaysSeenUI : MonoBehaviour
         MonoSingleton<PopupController>.instance.GetPopup<PopupYesNo>().Open(LanguageManager.Instance.GetTextValue("UI_popup_logout_question"),
             () =>
             {
+                GameData.isLoggedIn = false;
                 GameData.ClearData();
                 Clean();
                 MonoSingleton<GameController>.instance.SceneHelper.LoadSceneAsync("login", LoadSceneMode.Single);
