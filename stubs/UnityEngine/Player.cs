@@ -269,12 +269,14 @@ namespace UnityEngine
     public sealed class WWW : IDisposable
     {
         static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+        static Task s_last = Task.CompletedTask;
         readonly Task m_task;
         string m_text = string.Empty, m_error;
 
+        // Requests go out one after another, in the order they are made.
         public WWW(string url, WWWForm form)
         {
-            m_task = Send(url, form);
+            lock (s_client) m_task = s_last = s_last.ContinueWith(previous => Send(url, form)).Unwrap();
         }
 
         async Task Send(string url, WWWForm form)
