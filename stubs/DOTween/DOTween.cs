@@ -234,7 +234,13 @@ namespace DG.Tweening
     {
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
-            return new Tweener(null, duration, () =>
+            return To(null, getter, setter, endValue, duration);
+        }
+
+        /// <summary>Reads the start when the tween starts, then moves the value to endValue; shortcuts name their target.</summary>
+        internal static Tweener To(object target, DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
+        {
+            return new Tweener(target, duration, () =>
             {
                 float a = getter();
                 return t => setter(Tween.Lerp(a, endValue, t));
@@ -243,11 +249,7 @@ namespace DG.Tweening
 
         public static Tweener ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration)
         {
-            return new Tweener(null, duration, () =>
-            {
-                float a = getter().a;
-                return t => { Color c = getter(); c.a = Tween.Lerp(a, endValue, t); setter(c); };
-            });
+            return To(() => getter().a, a => { Color c = getter(); c.a = a; setter(c); }, endValue, duration);
         }
 
         public static Sequence Sequence() { return new Sequence(); }
@@ -282,39 +284,22 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float a = target.alpha;
-                return t => target.alpha = Tween.Lerp(a, endValue, t);
-            });
+            return DOTween.To(target, () => target.alpha, a => target.alpha = a, endValue, duration);
         }
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float a = target.color.a;
-                return t => { Color c = target.color; c.a = Tween.Lerp(a, endValue, t); target.color = c; };
-            });
+            return DOTween.To(target, () => target.color.a, a => { Color c = target.color; c.a = a; target.color = c; }, endValue, duration);
         }
 
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float a = target.fillAmount;
-                return t => target.fillAmount = Tween.Lerp(a, endValue, t);
-            });
+            return DOTween.To(target, () => target.fillAmount, a => target.fillAmount = a, endValue, duration);
         }
 
         public static Tweener DOSetFloat(this AudioMixer target, string floatName, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float a;
-                target.GetFloat(floatName, out a);
-                return t => target.SetFloat(floatName, Tween.Lerp(a, endValue, t));
-            });
+            return DOTween.To(target, () => { float a; target.GetFloat(floatName, out a); return a; }, a => target.SetFloat(floatName, a), endValue, duration);
         }
 
         /// <summary>Damped oscillation of the scale along punch, back to the start scale at the end.</summary>
