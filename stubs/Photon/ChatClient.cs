@@ -104,16 +104,14 @@ namespace ExitGames.Client.Photon.Chat
                 results[i] = true;
                 history.Add(() =>
                 {
-                    ChatChannel channel;
-                    if (!m_channels.TryGetValue(name, out channel)) m_channels[name] = channel = new ChatChannel(name);
                     if (senders.Length == 0) return;
-                    channel.Add(senders, messages);
+                    Channel(name).Add(senders, messages);
                     m_listener.OnGetMessages(name, senders, messages);
                 });
             }
             m_queue.Enqueue(() =>
             {
-                foreach (string name in channels) if (!m_channels.ContainsKey(name)) m_channels[name] = new ChatChannel(name);
+                foreach (string name in channels) Channel(name);
                 m_listener.OnSubscribed(channels, results);
             });
             foreach (Action action in history) m_queue.Enqueue(action);
@@ -153,11 +151,17 @@ namespace ExitGames.Client.Photon.Chat
         {
             m_queue.Enqueue(() =>
             {
-                ChatChannel channel;
-                if (!m_channels.TryGetValue(channelName, out channel)) m_channels[channelName] = channel = new ChatChannel(channelName);
-                channel.Add(sender, message);
+                Channel(channelName).Add(sender, message);
                 m_listener.OnGetMessages(channelName, new[] { sender }, new[] { message });
             });
+        }
+
+        // The client's channel of that name, made on first use.
+        private ChatChannel Channel(string name)
+        {
+            ChatChannel channel;
+            if (!m_channels.TryGetValue(name, out channel)) m_channels[name] = channel = new ChatChannel(name);
+            return channel;
         }
 
         private void Debug(string message)

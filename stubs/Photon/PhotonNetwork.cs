@@ -49,7 +49,6 @@ public class TypedLobby
 {
     public string Name;
     public TypedLobby() { }
-    public TypedLobby(string name) { Name = name; }
 }
 
 public class RoomOptions
@@ -146,19 +145,15 @@ public static class PhotonNetwork
         if (m_room == null) { UnityEngine.Debug.LogError("PhotonNetwork.Instantiate() can only instantiate objects when in a room."); return null; }
         GameObject prefab = Resources.Load<GameObject>(prefabName);
         if (prefab == null) { UnityEngine.Debug.LogError("PhotonNetwork.Instantiate(): no Resources prefab \"" + prefabName + "\"."); return null; }
-        // As PUN does: give the prefab's views their ids before copying (so Awake sees them), then reset the prefab.
+        // As PUN does: give the prefab's views their ids before copying (so the copy's Awake sees them), then reset the prefab.
         PhotonView[] prefabViews = prefab.GetComponentsInChildren<PhotonView>(true);
-        int[] ids = new int[prefabViews.Length];
-        for (int i = 0; i < ids.Length; i++)
+        foreach (PhotonView view in prefabViews)
         {
-            ids[i] = m_actor * 1000 + (++m_lastViewSubId);
-            prefabViews[i].viewID = ids[i];
-            prefabViews[i].isMine = true;
+            view.viewID = m_actor * 1000 + (++m_lastViewSubId);
+            view.isMine = true;
         }
         GameObject go = UnityEngine.Object.Instantiate(prefab, position, rotation) as GameObject;
         foreach (PhotonView view in prefabViews) { view.viewID = 0; view.isMine = false; }
-        PhotonView[] views = go.GetComponentsInChildren<PhotonView>(true);
-        for (int i = 0; i < views.Length && i < ids.Length; i++) { views[i].viewID = ids[i]; views[i].isMine = true; }
         return go;
     }
 
