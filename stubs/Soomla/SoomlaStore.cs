@@ -28,7 +28,6 @@ namespace Soomla.Store
     {
         static readonly Dictionary<string, VirtualItem> m_items = new Dictionary<string, VirtualItem>();
         internal static readonly List<PurchasableVirtualItem> Purchasables = new List<PurchasableVirtualItem>();
-        internal static readonly List<VirtualCategory> Categories = new List<VirtualCategory>();
 
         internal static void Fill(IStoreAssets assets)
         {
@@ -37,10 +36,9 @@ namespace Soomla.Store
             var purchasables = new List<PurchasableVirtualItem>(assets.GetCurrencyPacks());
             purchasables.AddRange(assets.GetGoods());
             foreach (PurchasableVirtualItem item in purchasables) { m_items[item.ItemId] = item; Purchasables.Add(item); }
-            Categories.AddRange(assets.GetCategories());
         }
 
-        internal static void Clear() { m_items.Clear(); Purchasables.Clear(); Categories.Clear(); }
+        internal static void Clear() { m_items.Clear(); Purchasables.Clear(); }
 
         public static VirtualItem GetItemByItemId(string itemId)
         {
