@@ -129,22 +129,13 @@ public static class Host
 
     static List<GameObject> Objects()
     {
-        List<GameObject> list = new List<GameObject>();
-        foreach (GameObject root in Engine.GetRootObjects().OrderBy(Order)) Walk(root.transform, list);
-        return list;
+        return Engine.GetRootObjects().OrderBy(Order).SelectMany(root => root.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToList();
     }
 
     static int Order(GameObject root)
     {
         Canvas canvas = root.GetComponent<Canvas>();
         return canvas == null ? 0 : canvas.sortingOrder;
-    }
-
-    static void Walk(Transform t, List<GameObject> list)
-    {
-        if (!t.gameObject.activeInHierarchy) return;
-        list.Add(t.gameObject);
-        foreach (Transform child in t) Walk(child, list);
     }
 
     static string Path(GameObject go)

@@ -112,20 +112,11 @@ namespace UnityEngine
 
         // ---- activation ----
 
-        static void Walk(Transform t, List<GameObject> list)
-        {
-            list.Add(t.gameObject);
-            foreach (Transform child in t.m_children.ToArray()) Walk(child, list);
-        }
-
         internal static void Awaken(GameObject root)
         {
             if (root.m_asset || s_loading > 0) return;
-            List<GameObject> all = new List<GameObject>();
-            Walk(root.transform, all);
-            foreach (GameObject go in all)
-                foreach (Component c in go.m_components.ToArray())
-                    if (go.activeInHierarchy) Awaken(c);
+            foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
+                foreach (Component c in t.gameObject.m_components.ToArray()) Awaken(c);
         }
 
         internal static void Awaken(Component c)
@@ -138,10 +129,8 @@ namespace UnityEngine
 
         internal static void Deactivate(GameObject root)
         {
-            List<GameObject> all = new List<GameObject>();
-            Walk(root.transform, all);
-            foreach (GameObject go in all)
-                foreach (Component c in go.m_components.ToArray())
+            foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
+                foreach (Component c in t.gameObject.m_components.ToArray())
                 {
                     MonoBehaviour b = c as MonoBehaviour;
                     if (b == null) continue;
@@ -258,11 +247,10 @@ namespace UnityEngine
                 c.gameObject.m_components.Remove(c);
                 return;
             }
-            List<GameObject> all = new List<GameObject>();
-            Walk(go.transform, all);
-            foreach (GameObject g in all)
-                foreach (Component c in g.m_components.ToArray()) DestroyComponent(c);
-            foreach (GameObject g in all) { g.m_destroyed = true; s_objects.Remove(g); }
+            Transform[] all = go.GetComponentsInChildren<Transform>(true);
+            foreach (Transform t in all)
+                foreach (Component c in t.gameObject.m_components.ToArray()) DestroyComponent(c);
+            foreach (Transform t in all) { t.gameObject.m_destroyed = true; s_objects.Remove(t.gameObject); }
             if (go.transform.m_parent != null) go.transform.m_parent.m_children.Remove(go.transform);
         }
 
