@@ -19,7 +19,10 @@ public class LobbyTests
             play.Do("click StatsBack", "click ChatButton", "wait 2");
             Assert.Contains("ChatView/ChatSend", play.Screen);
             Assert.DoesNotContain("MainView/", play.Screen);
-            Assert.True(Vector3.Distance(new Vector3(0, 1.5f, 9.6f), Camera.main.transform.position) < 0.01f);
+            Transform cam = Camera.main.transform;
+            Vector3 board = play.Find("BlackBoard").transform.position;
+            Assert.True(Vector3.Distance(new Vector3(0, 1.5f, 6.4f), cam.position) < 0.01f);
+            Assert.True(Vector3.Dot(cam.forward, (board - cam.position).normalized) > 0.99f);
             play.Do("click ChatBack");
             Assert.Contains("MainView/FightButton", play.Screen);
             Assert.DoesNotContain("ChatView/", play.Screen);

@@ -16,7 +16,7 @@ public class CameraLobby : MonoBehaviour
 		}
 		Vector3 startPosition = transform.position;
 		Quaternion startRotation = transform.rotation;
-		Quaternion endRotation = Quaternion.LookRotation(forward);
+		Quaternion endRotation = Quaternion.LookRotation(-forward);
 		float t = 0f;
 		m_tween = DOTween.To(() => t, value =>
 		{
