@@ -54,6 +54,9 @@ public class LobbyTests
             play.Do("click StartButton", "click FightButton", "wait 1");
             Assert.Contains("PopupInformation/InfoText: " + Play.Text("UI_no_internet_connection"), play.Screen);
             Assert.Equal(new[] { "main" }, Engine.loadedScenes);
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            play.Do("click InfoClose", "click FightBack", "click FightButton", "wait 3");
+            Assert.Contains("controlls", Engine.loadedScenes);
         }
     }
 

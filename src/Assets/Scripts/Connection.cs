@@ -28,6 +28,7 @@ public class Connection : Photon.MonoBehaviour {
                     PhotonNetwork.ConnectUsingSettings("2");
                     MonoSingleton<PopupController>.instance.GetPopup<PopupConnecting>().Open();
                 } else {
+                    m_tryingToConnect = false;
                     string message;
                     message = SmartLocalization.LanguageManager.Instance.GetTextValue(LanguageKey.UI_no_internet_connection.ToString());
 
