@@ -201,6 +201,13 @@ public class ComponentTests
             Assert.DoesNotContain("Question", play.Screen);
             Assert.False(popups.GetPopup<PopupInformation>().gameObject.activeSelf || popups.GetPopup<PopupYesNo>().gameObject.activeSelf);
             Assert.False(popups.Fader.GetComponentInChildren<Image>(true).gameObject.activeSelf);
+            string confirmed = "";
+            popups.GetPopup<Popup>().Open("Plain", () => confirmed += "A");
+            popups.CloseAll();
+            play.Do("wait 0.5");
+            popups.GetPopup<Popup>().Open("After CloseAll", () => confirmed += "B");
+            play.Do("wait 0.5", "click PopupConfirm");
+            Assert.Equal("B", confirmed);
         }
     }
 }

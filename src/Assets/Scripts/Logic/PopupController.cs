@@ -47,7 +47,11 @@ public class PopupController : MonoSingleton<PopupController>
     {
         for(int i = 0; i < m_popups.Length; i++)
         {
-            if (m_popups[i].gameObject.activeSelf && m_popups[i].Canvas.interactable) m_popups[i].Close();
+            if (m_popups[i].gameObject.activeSelf && m_popups[i].Canvas.interactable)
+            {
+                if (m_popups[i] is Popup) ((Popup)m_popups[i]).Close();
+                else m_popups[i].Close();
+            }
         }
     }
 
