@@ -104,6 +104,16 @@ public class DataTests
             GameData.Cash = new SafeInt(50);
             GameData.FromOuterData(corrupt);
             Assert.Equal(0, GameData.Cash.Value);
+            MemoryStream stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, new System.Collections.Generic.List<int> { 500 });
+            string other = Convert.ToBase64String(stream.ToArray());
+            GameData.Cash = new SafeInt(50);
+            GameData.FromOuterData(other);
+            Assert.Equal(0, GameData.Cash.Value);
+            PlayerPrefs.SetString("playerInfo.dat", other);
+            Play.Reset();
+            Assert.Equal(0, GameData.Cash.Value);
+            Assert.Equal(other, PlayerPrefs.GetString("backup"));
         }
     }
 

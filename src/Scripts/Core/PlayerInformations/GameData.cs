@@ -633,7 +633,7 @@ public class GameData : AbstractDataStorer
     #endregion
 
     #region Class builders
-    private GameData()
+    private GameData() : base(typeof(PlayerDTO))
     {
         m_playerData = (PlayerDTO) Load(FILE_NAME);
 

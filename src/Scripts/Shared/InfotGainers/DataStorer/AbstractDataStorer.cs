@@ -2,6 +2,9 @@ using UnityEngine;
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Serialization;
 
 /// <summary>
 /// Abstract file to save and load data
@@ -10,6 +13,15 @@ public abstract class AbstractDataStorer
 {
 
 	private BinaryFormatter bf = new BinaryFormatter();
+
+    /// <summary>
+    /// Data of the given type only: the formatter builds no other types
+    /// </summary>
+    /// <param name="dataType"></param>
+    protected AbstractDataStorer(Type dataType)
+    {
+        bf.Binder = new DataBinder(dataType);
+    }
 
     /// <summary>
     /// Save object
@@ -151,5 +163,35 @@ public abstract class AbstractDataStorer
         }
     }
 
+    /// <summary>
+    /// Binds the data's type and the types of its fields, refuses any other
+    /// </summary>
+    private class DataBinder : SerializationBinder
+    {
+        private HashSet<Type> m_allowed = new HashSet<Type>();
+
+        public DataBinder(Type dataType)
+        {
+            Allow(dataType);
+        }
+
+        private void Allow(Type type)
+        {
+            if (!m_allowed.Add(type)) return;
+            if (type.HasElementType) Allow(type.GetElementType());
+            foreach (Type argument in type.GetGenericArguments()) Allow(argument);
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!field.IsNotSerialized) Allow(field.FieldType);
+            }
+        }
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            if (type == null || !m_allowed.Contains(type)) throw new SerializationException("Type not allowed in data: " + typeName);
+            return type;
+        }
+    }
 
 }
