@@ -65,7 +65,11 @@ public class DataTests
         using (new Play(start: false))
         {
             Assert.False(GameData.ActivateBooster(BoosterType.Deffence));
+            int reported = 0;
+            GameData.OnBoosterAmountChange += (type, amount) => reported = amount;
+            GameData.AddBooster(BoosterType.Strength);
             GameData.AddBooster(BoosterType.Deffence);
+            Assert.Equal(1, reported);
             GameData.AddBooster(BoosterType.Deffence);
             Assert.True(GameData.ActivateBooster(BoosterType.Deffence));
             Assert.Single(GameData.GetBoosters(BoosterType.Deffence));

@@ -241,7 +241,7 @@ public class GameData : AbstractDataStorer
         boost.type = type;
         Instance.m_playerData.availableBoosters.Add(boost);
         //Refresh booster amount
-        if (OnBoosterAmountChange != null) OnBoosterAmountChange(type, Instance.m_playerData.availableBoosters.Count);
+        if (OnBoosterAmountChange != null) OnBoosterAmountChange(type, GetBoosters(type).Length);
         Instance.Flush();
     }
 
