@@ -181,6 +181,7 @@ public class DataTests
             Assert.Equal(new[] { LevelRange.Level_5_10, LevelRange.Level_1_5, LevelRange.Level_1_5, LevelRange.Level_5_10 }, new[] { 0, 1, 29, 30 }.Select(n => LevelRange.Level_1_5.ToLevelRange(n)));
             Assert.Equal(LevelRange.Level_1_5, GameData.LevelRange);
             Assert.Equal(new[] { SpecialPunchType.BackFistRoundRight, SpecialPunchType.AxelKick, SpecialPunchType.DoubleHooks }, new[] { Character.Angol, Character.Chlopaczek, Character.Hoodie }.Select(c => c.ToSpecialID()));
+            Assert.Equal(new[] { 0.22f, 0.15f, 0.15f }, new[] { Character.Angol, Character.Chlopaczek, Character.Hoodie }.Select(c => c.ToSpecialID().ToSpecialHitTime()));
             PriceDTO free = Character.Ultraska.ToPrice(), cash = Character.Dziergany.ToPrice(), facebook = Character.Hoodie.ToPrice();
             Assert.Equal(new[] { PriceType.Cash, PriceType.Cash, PriceType.Facebook }, new[] { free.priceType, cash.priceType, facebook.priceType });
             Assert.Equal(new[] { 0, 35000, 1 }, new[] { free.price.Value, cash.price.Value, facebook.price.Value });

@@ -180,6 +180,9 @@ public static class Enums
             case SpecialPunchType.KickUpperCutRight:
                 value = 0.2f;
                 break;
+            case SpecialPunchType.DoubleHooks:
+                value = 0.15f;
+                break;
         }
         return value;
     }
