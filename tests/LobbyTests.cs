@@ -1,3 +1,6 @@
+using System;
+using System.Reflection;
+using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -70,6 +73,8 @@ public class LobbyTests
             Assert.Contains("ChatMessages: alice: hello all | alice: by enter", play.Screen);
             Assert.Equal(string.Empty, play.Get<InputField>("ChatInput").text);
             play.Do("click ChatBack", "click LogoutButton", "click Yes", "wait 1");
+            Delegate languageHandlers = (Delegate)typeof(LanguageManager).GetField("OnChangeLanguage", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(LanguageManager.Instance);
+            Assert.DoesNotContain(languageHandlers?.GetInvocationList() ?? new Delegate[0], handler => handler.Target is ChatController);
             play.Register("bob");
             play.Do("click ChatButton", "wait 1");
             Assert.Contains("ChatMessages: alice: hello all | alice: by enter", play.Screen);

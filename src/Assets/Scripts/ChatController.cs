@@ -72,6 +72,7 @@ public class ChatController : MonoBehaviour, IChatClientListener {
 
     void OnDestroy()
     {
+        LanguageManager.Instance.OnChangeLanguage -= OnLanguageChange;
         SetListeners(false);
         Disconnect();
     }
