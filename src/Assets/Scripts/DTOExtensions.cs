@@ -7,7 +7,7 @@ public static class DTOExtensions {
     public static bool IsExceeded(this DateDTO date, float timeToCheck) {
 
         DateTime now = DateTime.Now;
-        float diff = DateTimeExtensions.UnixTimeStampToDateTime(now) - date.startTime;
+        float diff = DateTimeExtensions.DateTimeToUnixTimeStamp(now) - date.startTime;
         //to second
         diff *= 0.001f;
 
@@ -16,12 +16,12 @@ public static class DTOExtensions {
 
     public static void Now(this DateDTO date) {
         DateTime now = DateTime.Now;
-        date.startTime = DateTimeExtensions.UnixTimeStampToDateTime(now);
+        date.startTime = DateTimeExtensions.DateTimeToUnixTimeStamp(now);
     }
 
     public static float Cycles(this DateDTO date, float time) {
         DateTime now = DateTime.Now;
-        float diff = DateTimeExtensions.UnixTimeStampToDateTime(now) - date.startTime;
+        float diff = DateTimeExtensions.DateTimeToUnixTimeStamp(now) - date.startTime;
         //to second
         diff *= 0.001f;
 
@@ -31,7 +31,7 @@ public static class DTOExtensions {
     public static float TimeFromStart(this DateDTO date) {
         DateTime now = DateTime.Now;
 
-        return (DateTimeExtensions.UnixTimeStampToDateTime(now) - date.startTime) * 0.001f;
+        return (DateTimeExtensions.DateTimeToUnixTimeStamp(now) - date.startTime) * 0.001f;
 
     }
 }

@@ -7,7 +7,7 @@ public static class DateTimeExtensions {
     /// <summary>
     /// Milliseconds since the Unix epoch
     /// </summary>
-    public static long UnixTimeStampToDateTime(DateTime date) {
+    public static long DateTimeToUnixTimeStamp(DateTime date) {
         return (long)(date.ToUniversalTime() - m_epoch).TotalMilliseconds;
     }
 }
