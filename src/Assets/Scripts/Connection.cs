@@ -74,7 +74,7 @@ public class Connection : Photon.MonoBehaviour {
         var roomOptions = new RoomOptions() {
             MaxPlayers = 6,
             CustomRoomProperties = new ExitGames.Client.Photon.Hashtable() {
-                { "levelIndex", (int)sceneId },
+                { "levelIndex", sceneId },
                 { "levelrange", (int)GameData.LevelRange }
             },
             CustomRoomPropertiesForLobby = new string[] { "levelrange" },

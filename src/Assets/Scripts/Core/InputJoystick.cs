@@ -27,12 +27,12 @@ public class InputJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 
 	protected void TweakControl(Vector2 touchPosition) {
 		var basePos = new Vector2(baseTransform.position.x, baseTransform.position.y);
-		var dir = (Vector2)touchPosition - basePos;
+		var dir = touchPosition - basePos;
 		if (dir.sqrMagnitude > m_dragRadius * m_dragRadius) {
 			dir.Normalize();
 			stickTransform.position = basePos + dir * m_dragRadius;
 		} else {
-			stickTransform.position = (Vector3)touchPosition;
+			stickTransform.position = touchPosition;
 			dir /= m_dragRadius;
 		}
 		m_currentAxisValues = dir;
@@ -41,7 +41,7 @@ public class InputJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 	protected virtual void ResetControlState() {
 		m_pointer = null;
 		baseTransform.gameObject.SetActive(true);
-		baseTransform.anchoredPosition = new Vector2((transform.parent.transform as RectTransform).rect.width * 0.5f, (transform.parent.transform as RectTransform).rect.height * 0.5f);
+		baseTransform.anchoredPosition = new Vector2((transform.parent as RectTransform).rect.width * 0.5f, (transform.parent as RectTransform).rect.height * 0.5f);
 		stickTransform.gameObject.SetActive(false);
 		m_currentAxisValues = Vector2.zero;
 	}

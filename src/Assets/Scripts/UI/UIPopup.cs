@@ -44,7 +44,7 @@ public abstract class UIPopup : MonoBehaviour
         Canvas.interactable = Canvas.blocksRaycasts = true;
         DOTween.To(() => Canvas.alpha, alpha => Canvas.alpha = alpha, 1f, 0.2f).OnComplete(() => { isOpened = true; }).SetUpdate(unscaledDeltaTime: true);
         transform.localScale = new Vector3(1, 1, 1);
-        ((RectTransform)transform).DOShakeScale(0.2f, 0.3f, 30, 90, fadeOut: true).SetUpdate(unscaledDeltaTime: true);
+        transform.DOShakeScale(0.2f, 0.3f, 30, 90, fadeOut: true).SetUpdate(unscaledDeltaTime: true);
     }
 
     protected virtual void AnimateOut()
@@ -60,7 +60,7 @@ public abstract class UIPopup : MonoBehaviour
             this.gameObject.SetActive(false);
         })
             .SetUpdate(unscaledDeltaTime: true);
-        ((RectTransform)transform).DOShakeScale(0.2f, 1f, 10, 90, fadeOut: true).SetUpdate(true);
+        transform.DOShakeScale(0.2f, 1f, 10, 90, fadeOut: true).SetUpdate(true);
     }
 
     public virtual void Close(bool immidiate = false)

@@ -22,7 +22,7 @@ public class BarComponent : MonoBehaviour {
 				transform.DOKill();
 				transform.localScale = new Vector3(1, 1, 1);
 				Vector3 tweenScale = new Vector3(1, 1, 1);
-				(transform as RectTransform).DOPunchScale(tweenScale, 0.3f, 10, 1);
+				transform.DOPunchScale(tweenScale, 0.3f, 10, 1);
 				DOTween.To(() => m_slider.value, (float val) => { m_slider.value = val; }, value, 0.2f);
 			} else {
 				m_slider.value = value;

@@ -48,7 +48,7 @@ public class InputButtonFilled : InputButton {
 	void Animate() {                      
         transform.DOKill();
         transform.localScale = new Vector3(1, 1, 1);
-        (transform as RectTransform).DOPunchScale(new Vector3(1, 1, 1), 0.2f, 10, 1);
+        transform.DOPunchScale(new Vector3(1, 1, 1), 0.2f, 10, 1);
 
 	}
     #endregion
