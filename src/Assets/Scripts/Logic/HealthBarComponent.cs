@@ -42,9 +42,8 @@ public class HealthBarComponent : MonoBehaviour
 
     public void Init()
     {
-        Image image = flag;
         Color clearWhite = new Color(1, 1, 1, 0);
-        club.color = nameTextField.color = image.color = clearWhite;
+        club.color = nameTextField.color = flag.color = clearWhite;
         slider.fillRect.gameObject.SetActive(false);
         Message = string.Empty;
     }

@@ -40,8 +40,7 @@ public abstract class AbstractDataStorer
     {
         MemoryStream memoryStream = new MemoryStream();
         bf.Serialize(memoryStream, data);
-        string array = System.Convert.ToBase64String(memoryStream.ToArray());
-        PlayerPrefs.SetString(filename, array);
+        PlayerPrefs.SetString(filename, System.Convert.ToBase64String(memoryStream.ToArray()));
         
         memoryStream.Close();
         memoryStream.Dispose();

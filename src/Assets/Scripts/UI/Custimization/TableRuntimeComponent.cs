@@ -36,8 +36,7 @@ public class TableRuntimeComponent : MonoBehaviour
             {
                 continue;
             }
-            var obj = rows[i].GetComponent<PlayerController>();
-            data.Add(obj.Row);
+            data.Add(rows[i].GetComponent<PlayerController>().Row);
         }
         var dataArray = data.ToArray();
         BubbleSort(dataArray);
