@@ -76,8 +76,8 @@ public class LoginController : MonoBehaviour
         int val = PlayerPrefs.GetInt("KeepMeLoggedIn");
         if (val == 1)
         {
-            string hashedPasswd = PlayerPrefs.GetString("UserPass");
-            byte[] encodedDataAsBytes = System.Convert.FromBase64String(hashedPasswd);            
+            string encodedPasswd = PlayerPrefs.GetString("UserPass");
+            byte[] encodedDataAsBytes = System.Convert.FromBase64String(encodedPasswd);            
             string userName = PlayerPrefs.GetString("UserName");
             string decodedString = System.Text.Encoding.UTF8.GetString(encodedDataAsBytes);            
             Login(userName, decodedString);
@@ -171,8 +171,8 @@ public class LoginController : MonoBehaviour
                 {
                     PlayerPrefs.SetString("UserName", userName);
                     byte[] encodedDataAsBytes = System.Text.Encoding.UTF8.GetBytes(passwd);
-                    string hashedPasswd = System.Convert.ToBase64String(encodedDataAsBytes);
-                    PlayerPrefs.SetString("UserPass", hashedPasswd);
+                    string encodedPasswd = System.Convert.ToBase64String(encodedDataAsBytes);
+                    PlayerPrefs.SetString("UserPass", encodedPasswd);
                 }
                 else
                 {
