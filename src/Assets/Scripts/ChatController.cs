@@ -162,7 +162,7 @@ public class ChatController : MonoBehaviour, IChatClientListener {
         for(int i = 0; i < chatRooms.Length; i ++) {
             channelsToSubscribe[i] = chatRooms[i].RoomName;
         }
-        m_chatClient.Subscribe(channelsToSubscribe, 10);
+        m_chatClient.Subscribe(channelsToSubscribe, HistoryLengthToFetch);
         m_chatClient.SetOnlineStatus(ChatUserStatus.Online);
     }
 

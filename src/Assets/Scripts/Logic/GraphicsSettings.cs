@@ -71,13 +71,13 @@ public class GraphicsSettings : MonoBehaviour
 		switch (level) 
 		{
 		case GraphicsLevel.Low: 
-			QualitySettings.SetQualityLevel(0);
+			QualitySettings.SetQualityLevel((int)GraphicsLevel.Low);
 			break;
 		case GraphicsLevel.Medium: 
-			QualitySettings.SetQualityLevel(1);
+			QualitySettings.SetQualityLevel((int)GraphicsLevel.Medium);
 			break;
 		case GraphicsLevel.High: 
-			QualitySettings.SetQualityLevel(2);
+			QualitySettings.SetQualityLevel((int)GraphicsLevel.High);
 			break;
 		}
 		SaveState (level);
