@@ -121,7 +121,7 @@ public class ChatController : MonoBehaviour, IChatClientListener {
     void Connect()
     {
         m_chatClient = new ChatClient(this, ConnectionProtocol.Udp);
-        m_chatClient.Connect(ChatAppId, 1.ToString(), new AuthenticationValues(GameData.Name));
+        m_chatClient.Connect(ChatAppId, "1", new AuthenticationValues(GameData.Name));
     }
 
     void Disconnect()

@@ -33,16 +33,14 @@ public class FacebookHelper : MonoBehaviour {
                 Logger.Log(result.RawResult);
 
                 bool didComplete;
-                if (
-                    ((Facebook.Unity.Utilities.TryGetValue(result.ResultDictionary, "did_complete", out didComplete)))) {
-                    Logger.Log("did_complete", (result.ResultDictionary)["did_complete"]);
+                if (Facebook.Unity.Utilities.TryGetValue(result.ResultDictionary, "did_complete", out didComplete)) {
+                    Logger.Log("did_complete", result.ResultDictionary["did_complete"]);
                     if (didComplete) {
                         GameData.HasSharedFBLink = true;
                     }
                 }
-                if (
-                    ((Facebook.Unity.Utilities.TryGetValue(result.ResultDictionary, "posted", out didComplete)))) {
-                    Logger.Log("posted", (result.ResultDictionary)["posted"]);
+                if (Facebook.Unity.Utilities.TryGetValue(result.ResultDictionary, "posted", out didComplete)) {
+                    Logger.Log("posted", result.ResultDictionary["posted"]);
                     if (didComplete) {
                         GameData.HasSharedFBLink = true;
                     }

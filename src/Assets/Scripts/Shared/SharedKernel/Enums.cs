@@ -68,7 +68,7 @@ public static class Enums
     /// <returns></returns>
     public static float ToHitTime(this Punch punch)
     {
-        float value = 00;
+        float value = 0;
         switch (punch)
         {
             case Punch.Punch1:
@@ -141,7 +141,7 @@ public static class Enums
     /// <returns></returns>
     public static float ToSpecialHitTime(this SpecialPunchType type)
     {
-        float value = 00;
+        float value = 0;
         switch (type)
         {
             case SpecialPunchType.BackFistRoundRight:
@@ -194,7 +194,7 @@ public static class Enums
     /// <returns></returns>
     public static float ToDuration(this SpecialPunchType type)
     {
-        float value = 00;
+        float value = 0;
         switch (type)
         {
             case SpecialPunchType.BackFistRoundRight:
