@@ -35,6 +35,7 @@ public class UIComponent : MonoBehaviour
     public virtual Tweener Close(bool hard = false)
     {
         Interactable = false;
+        CanvasGroup.DOKill();
         if (hard)
         {
             return Fade(0.0f, 0.0f);
@@ -51,7 +52,7 @@ public class UIComponent : MonoBehaviour
 
     public virtual Tweener Fade(float value, float duration = 0.3f)
     {
-        return DOTween.To(() => { return CanvasGroup.alpha; }, alpha => { CanvasGroup.alpha = alpha; }, value, duration);
+        return CanvasGroup.DOFade(value, duration);
     }
 
     public virtual bool Interactable
