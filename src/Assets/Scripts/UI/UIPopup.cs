@@ -42,6 +42,7 @@ public abstract class UIPopup : MonoBehaviour
         }
         gameObject.SetActive(true);
         Canvas.interactable = Canvas.blocksRaycasts = true;
+        Canvas.DOKill();
         DOTween.To(() => Canvas.alpha, alpha => Canvas.alpha = alpha, 1f, 0.2f).OnComplete(() => { isOpened = true; }).SetUpdate(unscaledDeltaTime: true);
         transform.localScale = new Vector3(1, 1, 1);
         transform.DOShakeScale(0.2f, 0.3f, 30, 90, fadeOut: true).SetUpdate(unscaledDeltaTime: true);
@@ -54,7 +55,7 @@ public abstract class UIPopup : MonoBehaviour
             OnClosing();
         }
         Canvas.interactable = Canvas.blocksRaycasts = false;
-        DOTween.To(() => Canvas.alpha, alpha => Canvas.alpha = alpha, 0f, 0.2f).OnComplete(() =>
+        Canvas.DOFade(0f, 0.2f).OnComplete(() =>
         {
             isOpened = false;
             this.gameObject.SetActive(false);
