@@ -94,8 +94,6 @@ public class LoginTests
             LogIn(play, "Ala", "wrong");
             Assert.Contains("LoginLog: " + Play.Text("UI_login_wrong_passwd"), play.Screen);
             LogIn(play, "Ola", "secret");
-            Assert.Contains("LoginCanvas/MainWindow/GuestButton", play.Screen);
-            play.Do("click LoginButton");
             Assert.Contains("LoginLog: " + Play.Text("UI_loging_user_dont_exists"), play.Screen);
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();

@@ -150,8 +150,7 @@ public class LoginController : MonoBehaviour
                 PlayerPrefs.DeleteKey("KeepMeLoggedIn");
                 Logger.Log("m_loginWindow", m_loginWindow);
                 m_loginWindow.Log(LanguageManager.Instance.GetTextValue("UI_loging_user_dont_exists"));
-                m_loginWindow.Open();
-                OnBackButtonClick();
+                OnLoginClick();
             }
 
             if (mSplit[0] == "Login Done")
