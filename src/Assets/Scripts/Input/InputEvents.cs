@@ -130,7 +130,7 @@ public class InputEvents : MonoBehaviour
 
 			}
 
-			else {
+			else if (Input.GetKeyUp(KeyCode.X)) {
 
 				BlockButtonUp();
 
