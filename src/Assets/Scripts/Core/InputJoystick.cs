@@ -55,6 +55,7 @@ public class InputJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 	}
 
 	public void OnPointerUp(PointerEventData eventData) {
+		if (eventData != m_pointer) { return; }
 		ResetControlState();
 	}
 }
