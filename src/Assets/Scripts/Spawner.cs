@@ -9,7 +9,7 @@ public class Spawner : MonoBehaviour {
     GameObject[] m_players;
 
     void Awake() {
-        m_spawnPoints = GetComponentsInChildren<Transform>();
+        m_spawnPoints = Array.FindAll(GetComponentsInChildren<Transform>(), t => t != transform);
         Logger.Log("LoadScene");
         MonoSingleton<GameController>.instance.SceneHelper.LoadScene("controlls", UnityEngine.SceneManagement.LoadSceneMode.Additive);
 	}
