@@ -134,7 +134,7 @@ public class ComponentTests
             Assert.Contains(sound.GetKillClip(false), sound.killFemaleClips);
             SceneHelper scenes = GameController.instance.SceneHelper;
             Assert.Equal(new[] { 1, -1 }, new[] { scenes.GetSceneID("main"), scenes.GetSceneID("nowhere") });
-            Assert.Equal(new[] { 3, 4, 5 }, scenes.GetScenesIDsFromPrefix("_"));
+            Assert.Empty(scenes.GetScenesIDsFromPrefix("_"));
             Assert.Equal(new[] { 4 }, scenes.GetScenesIDsFromPrefix("Stadium"));
             PhotonView view = new GameObject("View").AddComponent<PhotonView>();
             view.viewID = 7;

@@ -50,8 +50,7 @@ public class SceneHelper : MonoBehaviour {
     public int[] GetScenesIDsFromPrefix(string prefix) {
         List<int> result = new List<int>();
         for (int i = 0; i < scenes.Length; i++) {
-            int index = scenes[i].LastIndexOf(prefix);
-            if (index != -1) {
+            if (scenes[i].StartsWith(prefix)) {
                 result.Add(i);
             }
         }
