@@ -16,8 +16,7 @@ public static class Enums
     public static T RandomType<T>()
     {
         Array values = Enum.GetValues(typeof(T));
-        System.Random random = new System.Random();
-        object value = values.GetValue(random.Next(values.Length));
+        object value = values.GetValue(UnityEngine.Random.Range(0, values.Length));
         return (T)value;
     }
 
