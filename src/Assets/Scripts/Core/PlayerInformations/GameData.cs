@@ -597,7 +597,7 @@ public class GameData : AbstractDataStorer
     public string Md5Sum(string input)
     {
         // Use input string to calculate MD5 hash
-        MD5 md5 = new MD5CryptoServiceProvider();
+        using MD5 md5 = new MD5CryptoServiceProvider();
         byte[] inputBytes = System.Text.Encoding.ASCII.GetBytes(input);
         byte[] hash = md5.ComputeHash(inputBytes);
 
