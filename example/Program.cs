@@ -48,7 +48,7 @@ public static class Host
         {
             case "quit": return false;
             case "show": Console.Write(Show()); break;
-            case "wait": seconds = float.Parse(name, CultureInfo.InvariantCulture); break;
+            case "wait": if (!float.TryParse(name, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) { Console.WriteLine("not a number: " + name); seconds = CommandTime; } break;
             case "click": Pointer(name, rest, PointerEvent.Down, PointerEvent.Up, PointerEvent.Click); break;
             case "press": Pointer(name, rest, PointerEvent.Down); break;
             case "release": Pointer(name, rest, PointerEvent.Up); break;
@@ -77,8 +77,11 @@ public static class Host
         if (go == null) return;
         Vector2 at = go.transform.position;
         string[] numbers = arguments.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-        if (numbers.Length >= 2) at = new Vector2(float.Parse(numbers[0], CultureInfo.InvariantCulture), float.Parse(numbers[1], CultureInfo.InvariantCulture));
-        int taps = numbers.Length % 2 == 1 ? int.Parse(numbers[numbers.Length - 1]) : 1;
+        float[] values = new float[numbers.Length];
+        for (int i = 0; i < numbers.Length; i++)
+            if (!float.TryParse(numbers[i], NumberStyles.Float, CultureInfo.InvariantCulture, out values[i])) { Console.WriteLine("not a number: " + numbers[i]); return; }
+        if (numbers.Length >= 2) at = new Vector2(values[0], values[1]);
+        int taps = numbers.Length % 2 == 1 ? (int)values[numbers.Length - 1] : 1;
         for (int tap = 0; tap < taps; tap++)
         {
             if (tap > 0) Engine.Run(0.1f);
