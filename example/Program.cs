@@ -77,11 +77,11 @@ public static class Host
         if (go == null) return;
         Vector2 at = go.transform.position;
         string[] numbers = arguments.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-        float[] values = new float[numbers.Length];
-        for (int i = 0; i < numbers.Length; i++)
-            if (!float.TryParse(numbers[i], NumberStyles.Float, CultureInfo.InvariantCulture, out values[i])) { Console.WriteLine("not a number: " + numbers[i]); return; }
-        if (numbers.Length >= 2) at = new Vector2(values[0], values[1]);
-        int taps = numbers.Length % 2 == 1 ? (int)values[numbers.Length - 1] : 1;
+        float x = 0f, y = 0f;
+        int taps = 1;
+        if ((numbers.Length >= 2 && !(float.TryParse(numbers[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && float.TryParse(numbers[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y)))
+            || (numbers.Length % 2 == 1 && !int.TryParse(numbers[numbers.Length - 1], out taps))) { Console.WriteLine("not numbers: " + arguments); return; }
+        if (numbers.Length >= 2) at = new Vector2(x, y);
         for (int tap = 0; tap < taps; tap++)
         {
             if (tap > 0) Engine.Run(0.1f);
